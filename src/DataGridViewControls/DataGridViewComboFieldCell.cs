@@ -1,0 +1,41 @@
+using System;
+using System.Windows.Forms;
+
+namespace org.torletix.controls.DataGridViewControls
+{
+    /// <summary>
+    /// Text cell that is edited through a DataGridViewComboFieldControl. Its values are strings.
+    /// </summary>
+    public class DataGridViewComboFieldCell : DataGridViewTextBoxCell
+    {
+        public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
+        {
+            base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
+            var ctrl = DataGridView.EditingControl as DataGridViewComboFieldControl;
+            // A null value, as on the new-row line or an empty cell, opens the editor with the
+            // empty default text.
+            if (Value == null)
+                ctrl.Text = (string)DefaultNewRowValue; 
+            else
+                ctrl.Text = (string)Value; 
+        }
+
+        public override Type EditType
+        {
+            get { return typeof(DataGridViewComboFieldControl); }
+        }
+
+        public override Type ValueType
+        {
+            get { return typeof(string); }
+        }
+
+        public override object DefaultNewRowValue
+        {
+            get {
+                // An empty string is the start value of the new-row line.
+                return "";
+            }
+        }
+    }
+}
