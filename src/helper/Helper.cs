@@ -60,7 +60,7 @@ namespace org.torletix.controls.helper
 
         private static string GetUser()
         {
-            return WindowsIdentity.GetCurrent().User.Translate(typeof(NTAccount)).ToString();
+            return WindowsIdentity.GetCurrent().Name;
         }
 
         public static bool IsAdmin

@@ -37,7 +37,7 @@ namespace org.torletix.controls.sql
         public static void AddConnctionInfo(string name, string server, string dbName)
         {
             var connectionString = string.Format("Data Source={0};Initial Catalog={1};Integrated Security=True;" +
-                "Asynchronous Processing=True;Connect Timeout=1800;MultipleActiveResultSets=True;Application Name=" +
+                "Connect Timeout=1800;MultipleActiveResultSets=True;Application Name=" +
                 Helper.Instance.WindowUser + "@" + Application.ProductName + ";", server, dbName);
             AddConnctionInfo(name, connectionString);
         }
@@ -45,7 +45,7 @@ namespace org.torletix.controls.sql
         public static void AddConnctionInfo(string name, string server, string dbName, string user, string part1, string part2)
         {
             var connectionString = string.Format("Data Source={0};Initial Catalog={1};Persist Security Info=True;User ID={2}; " +
-                "Password={3};Asynchronous Processing=True;Connect Timeout=18000;MultipleActiveResultSets=True;Application Name=" +
+                "Password={3};Connect Timeout=18000;MultipleActiveResultSets=True;Application Name=" +
                 Helper.Instance.WindowUser + "@" + Application.ProductName + ";", server, dbName, user, Helper.CodeString(part1, part2));
             AddConnctionInfo(name, connectionString);
         }

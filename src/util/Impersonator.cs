@@ -1,7 +1,9 @@
 using System;
+using System.ComponentModel;
 using System.Linq;
 using System.Net.NetworkInformation;
 using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
 using System.Security.AccessControl;
 using System.Security.Principal;
 using System.Collections.Generic;
@@ -193,5 +195,47 @@ namespace org.torletix.controls.util
 
         private readonly bool _isWindowUser;
         private readonly bool _block;
+    }
+
+    /// <summary>
+    /// Logs on as another account and impersonates it until Dispose. Windows only.
+    /// </summary>
+    public class Impersonator : IDisposable
+    {
+        private const int LOGON32_LOGON_INTERACTIVE = 2;
+        private const int LOGON32_PROVIDER_DEFAULT = 0;
+
+        [DllImport("advapi32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
+        private static extern bool LogonUser(string lpszUsername, string lpszDomain, string lpszPassword,
+            int dwLogonType, int dwLogonProvider, out IntPtr phToken);
+
+        [DllImport("kernel32.dll", SetLastError = true)]
+        private static extern bool CloseHandle(IntPtr handle);
+
+        private IntPtr _token;
+        private WindowsImpersonationContext _context;
+
+        public Impersonator(string user, string domain, string password)
+        {
+            if (!LogonUser(user, domain, password, LOGON32_LOGON_INTERACTIVE, LOGON32_PROVIDER_DEFAULT, out _token))
+            {
+                throw new Win32Exception(Marshal.GetLastWin32Error());
+            }
+            _context = WindowsIdentity.Impersonate(_token);
+        }
+
+        public void Dispose()
+        {
+            if (_context != null)
+            {
+                _context.Undo();
+                _context = null;
+            }
+            if (_token != IntPtr.Zero)
+            {
+                CloseHandle(_token);
+                _token = IntPtr.Zero;
+            }
+        }
     }
 }
