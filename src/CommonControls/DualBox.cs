@@ -173,7 +173,7 @@ namespace org.torletix.controls.CommonControls
         public void DeselectAll()
         {
             string codes = MoveAll(grdTarget, grdSource);
-            grdRight.ClearFilter();
+            grdTarget.ClearFilter();
             FireSelectionChanged("", codes);
         }
 

@@ -51,8 +51,6 @@ namespace org.torletix.controls.FilteredDataGridView
             RowHeight = 18;
             MaxToolTipLineLength = 80;
             MinimizedMargin = 6;
-            // The header text stays in the upper part, the filter box takes the lower part.
-            ColumnHeadersDefaultCellStyle.Alignment = DataGridViewContentAlignment.TopLeft;
             ContextMenuStrip = new ContextMenuStrip();
             ContextMenuStrip.Opening += ContextMenuOpening;
         }
@@ -462,7 +460,8 @@ namespace org.torletix.controls.FilteredDataGridView
             }
             if (Columns.Count > 0 && ColumnHeadersHeightSizeMode != DataGridViewColumnHeadersHeightSizeMode.AutoSize)
             {
-                ColumnHeadersHeight = Font.Height + FilterHeight + 8;
+                // The header text is centred, so it stays clear of the box at the bottom.
+                ColumnHeadersHeight = Font.Height + 2 * (FilterHeight + 4);
             }
             PositionFilterBoxes();
         }
