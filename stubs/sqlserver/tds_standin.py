@@ -97,7 +97,12 @@ def rewrite(sql):
         part = re.sub(r'\bint\s+IDENTITY\s*\(\s*1\s*,\s*1\s*\)(\s+NOT\s+NULL)?\s+PRIMARY\s+KEY',
                       'INTEGER PRIMARY KEY', part, flags=re.I)
         return part
-    return move_top_to_limit(outside_strings(sql, plain))
+    sql = move_top_to_limit(outside_strings(sql, plain))
+    # Entity Framework asks "IF db_id(N'x') IS NOT NULL SELECT 1 ELSE SELECT ...".
+    branch = re.match(r'IF\s+(.*?)\s+SELECT\s+(.*?)\s+ELSE\s+SELECT\s+(.*)$', sql, re.I | re.S)
+    if branch:
+        sql = 'SELECT CASE WHEN %s THEN (SELECT %s) ELSE (SELECT %s) END' % branch.groups()
+    return sql
 
 
 # ---------------------------------------------------------------------------------------------
