@@ -8,6 +8,9 @@ using org.torletix.controls.Data;
 using org.torletix.controls.sql;
 using Xunit;
 
+// The windows of all tests belong to one thread.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace org.torletix.controls.Tests
 {
     /// <summary>
