@@ -114,6 +114,8 @@ namespace org.torletix.controls.CommonControls
 
     private void TextDisplayTextChanged( object sender, EventArgs e )
     {
+      // The text lives in the inner box, so its changes are this control's text changes.
+      OnTextChanged( e );
       if (DisplayTextChanged != null) 
         DisplayTextChanged( this, e );
     }

@@ -10,8 +10,12 @@ namespace org.torletix.controls.DataGridViewControls
     {
         public override void InitializeEditingControl(int rowIndex, object initialFormattedValue, DataGridViewCellStyle dataGridViewCellStyle)
         {
-            base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
+            // Mono's text box cell puts its own text box in place of this cell's editing control.
+            if (Type.GetType("Mono.Runtime") == null)
+                base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
             var ctrl = DataGridView.EditingControl as DataGridViewComboFieldControl;
+            // Setting the text marks the cell dirty through the grid, which Mono hands over only later.
+            ctrl.EditingControlDataGridView = DataGridView;
             // A null value, as on the new-row line or an empty cell, opens the editor with the
             // empty default text.
             if (Value == null)

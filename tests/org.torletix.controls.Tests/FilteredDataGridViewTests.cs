@@ -25,10 +25,10 @@ namespace org.torletix.controls.Tests
             return table;
         }
 
-        internal static T Show<T>(T control) where T : Control
+        internal static T Show<T>(T control, bool fill = true) where T : Control
         {
             var form = new Form { Width = 700, Height = 400 };
-            control.Dock = DockStyle.Fill;
+            control.Dock = fill ? DockStyle.Fill : DockStyle.None;
             form.Controls.Add(control);
             form.Show();
             Application.DoEvents();
