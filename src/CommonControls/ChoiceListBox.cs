@@ -243,11 +243,11 @@ namespace org.torletix.controls.CommonControls
                               _sourcecontrol.FindForm().ClientRectangle.Height -
                               formFrameThickness;
 
-            Top = _sourcecontrol.PointToScreen(_sourcecontrol.Location).Y +
+            Top = _sourcecontrol.PointToScreen(Point.Empty).Y +
                 _sourcecontrol.Height -
                 _sourcecontrol.FindForm().Top -
                 formBottomThickness;
-            Left = _sourcecontrol.PointToScreen(_sourcecontrol.Location).X - _sourcecontrol.FindForm().Left -
+            Left = _sourcecontrol.PointToScreen(Point.Empty).X - _sourcecontrol.FindForm().Left -
                        formFrameThickness;
             Width = _sourcecontrol.Width;
 
