@@ -25,13 +25,13 @@ namespace org.torletix.controls.Tests
         }
 
         private void Analysis(string key, int sequence, string script, string domain = "", string remuneration = "",
-            bool active = true, bool readable = true)
+            bool active = true, bool readable = true, bool exportable = false)
         {
             var user = Helper.Instance.WindowUser;
             var akId = readable ? AccessControlTests.AddKey(_db, Application.ProductName, key, user, "R")
                 : AccessControlTests.AddKey(_db, Application.ProductName, key);
             AccessControlTests.Insert(_db, "INSERT INTO ico.SpecialAnalysis (saAccessKeyId, saSequence, saDomain, saRemunerationDomain, saScript, saIsExportable, saIsActive, saAgentId) " +
-                "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7)", akId, sequence, domain, remuneration, script, false, active, 1);
+                "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7)", akId, sequence, domain, remuneration, script, exportable, active, 1);
         }
 
         private void Seed()
@@ -43,6 +43,7 @@ namespace org.torletix.controls.Tests
             Analysis("Berichte|Umsatz", 2, "SELECT frName FROM dbo.fruit WHERE frYear = {year} AND frName IN ({Namen;Apfel}) ORDER BY frName");
             Analysis("Berichte|Bestand", 1, "SELECT frName, frYear FROM dbo.fruit");
             Analysis("Kunden", 1, "SELECT 1 AS eins");
+            Analysis("Export|Liste", 1, "SELECT frName, frYear FROM dbo.fruit ORDER BY frName", exportable: true);
             Analysis("Berichte|Inaktiv", 3, "SELECT 1", active: false);
             Analysis("Berichte|Fremd", 3, "SELECT 1", domain: "D");
             Analysis("Berichte|Lohn", 3, "SELECT 1", remuneration: "L");
@@ -112,12 +113,54 @@ namespace org.torletix.controls.Tests
             }
         }
 
+        [Theory]
+        [InlineData("Ergebnis direkt exportieren (Excel)", ".xml", "<ss:Data ss:Type=\"String\">Kirsche</ss:Data>")]
+        [InlineData("Ergebnis direkt exportieren (CSV)", ".csv", "Kirsche")]
+        public void TheExportChoiceWritesAFileInsteadOfShowingTheData(string choice, string extension, string expected)
+        {
+            var menu = NewMenu();
+            DynamicMenuHandler.Instance.AddMenus(menu);
+            EventHandler fetch = (s, e) => ((FetchEventArgs)e).DataTable = _db.Data(((FetchEventArgs)e).Statement);
+            DynamicMenuHandler.Instance.FetchData += fetch;
+            var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + extension);
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+                {
+                    var dialog = Application.OpenForms.OfType<QueryParameter>().FirstOrDefault();
+                    if (dialog != null && dialog.Visible)
+                    {
+                        timer.Stop();
+                        dialog.Controls.OfType<RadioButton>().Single(b => b.Text == choice).Checked = true;
+                        dialog.Controls.OfType<Button>().Single(b => b.Text == "Ok").PerformClick();
+                    }
+                };
+            var save = FilteredDataGridViewTests.AnswerFileDialog(file);
+            try
+            {
+                timer.Start();
+                ((ToolStripMenuItem)menu.Items[3]).DropDownItems[0].PerformClick();
+                for (var wait = 0; wait < 200 && !System.IO.File.Exists(file); wait++)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(20);
+                }
+                Assert.Contains(expected, System.IO.File.ReadAllText(file));
+                Assert.Empty(Application.OpenForms.OfType<FrmSearch>());
+            }
+            finally
+            {
+                DynamicMenuHandler.Instance.FetchData -= fetch;
+                timer.Dispose();
+                save.Dispose();
+            }
+        }
+
         [Fact]
         public void AddMenusFiltersAndOrdersTheAnalysesAndRemoveTakesThemOut()
         {
             var menu = NewMenu();
             DynamicMenuHandler.Instance.AddMenus(menu);
-            Assert.Equal("Datei,Abfragen,Berichte,Hilfe", Texts(menu.Items));
+            Assert.Equal("Datei,Abfragen,Berichte,Export,Hilfe", Texts(menu.Items));
             Assert.Equal("Kunden", Texts(((ToolStripMenuItem)menu.Items[1]).DropDownItems));
             Assert.Equal("Bestand,Umsatz", Texts(((ToolStripMenuItem)menu.Items[2]).DropDownItems));
 

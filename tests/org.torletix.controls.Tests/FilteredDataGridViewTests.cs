@@ -35,6 +35,26 @@ namespace org.torletix.controls.Tests
             return control;
         }
 
+        /// <summary>
+        /// Answers the next save dialog (Mono's) with fileName, as a user would.
+        /// </summary>
+        internal static Timer AnswerFileDialog(string fileName)
+        {
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+                {
+                    var dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "DialogForm" && f.Visible);
+                    if (dialog != null)
+                    {
+                        timer.Stop();
+                        dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = fileName;
+                        dialog.Controls.OfType<Button>().First(b => b.Text == "Save").PerformClick();
+                    }
+                };
+            timer.Start();
+            return timer;
+        }
+
         private static TextBox FilterBox(Control grid, string column)
         {
             return grid.Controls.OfType<TextBox>().Single(t => t.Name == "txtFilter" + column);
@@ -172,16 +192,27 @@ namespace org.torletix.controls.Tests
         [Fact]
         public void ContextMenuRaisesCustomEntriesAndInfoShowsCountAndSum()
         {
-            var grid = Show(new FilteredDataGridView { AllowUserToAddRows = false, CustomMenuText2 = "Zeigen" });
+            var grid = Show(new FilteredDataGridView { AllowUserToAddRows = false, CustomMenuText2 = "Zeigen", AllowExcelExport = true });
             grid.DataSource = Articles();
             grid.CurrentCell = grid.Rows[1].Cells[0];
             int clickedRow = -1;
             grid.CustomMenu2Clicked += (s, e) => clickedRow = e.RowIndex;
             grid.ContextMenuStrip.Show(grid, 10, 10);
             Application.DoEvents();
-            Assert.Equal(new[] { "Zeigen" }, grid.ContextMenuStrip.Items.Cast<ToolStripItem>().Select(i => i.Text));
-            grid.ContextMenuStrip.Items[0].PerformClick();
+            Assert.Equal(new[] { "Nach Excel exportieren", "Zeigen" }, grid.ContextMenuStrip.Items.Cast<ToolStripItem>().Select(i => i.Text));
+            grid.ContextMenuStrip.Items[1].PerformClick();
             Assert.Equal(1, clickedRow);
+
+            FilterBox(grid, "Name").Text = "K*";
+            var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            using (AnswerFileDialog(file))
+            {
+                grid.ContextMenuStrip.Items[0].PerformClick();
+            }
+            var text = System.IO.File.ReadAllText(file);
+            Assert.Contains("Kirsche", text);
+            Assert.DoesNotContain("Apfel", text);
+            grid.ClearFilter();
 
             grid.InfoAutomaticMode = FilteredDataGridView.InfoAutoMode.PerCol;
             grid.SetColumAutoInfoMode("Menge", FilteredDataGridView.InfoAutoMode.Sum);
