@@ -6,4 +6,4 @@ dotnet build tests/org.torletix.controls.Tests/org.torletix.controls.Tests.cspro
 dotnet build example/Example.csproj -nologo -v q
 runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 cd tests/org.torletix.controls.Tests/bin/Debug/net48
-xvfb-run -a mono "$runner" org.torletix.controls.Tests.dll -noappdomain
+timeout 1200 xvfb-run -a mono "$runner" org.torletix.controls.Tests.dll -noappdomain

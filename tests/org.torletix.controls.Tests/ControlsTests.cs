@@ -119,6 +119,21 @@ namespace org.torletix.controls.Tests
 
             Key(text, Keys.F2);
             Assert.Equal("", text.Text);
+
+            text.Text = "Apr";
+            list.SelectedIndex = 1;
+            Raise(list, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+            Assert.Equal("Aprikose", text.Text);
+            Assert.False(choice.Visible);
+
+            text.Text = "Ana";
+            Assert.True(choice.Visible);
+            for (var wait = 0; wait < 150 && choice.Visible; wait++)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+            Assert.False(choice.Visible);
             form.Close();
         }
 

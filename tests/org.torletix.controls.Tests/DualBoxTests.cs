@@ -24,6 +24,12 @@ namespace org.torletix.controls.Tests
             grid.Controls.OfType<TextBox>().First().Text = text;
         }
 
+        private static void DoubleClick(DataGridView grid)
+        {
+            typeof(DataGridView).GetMethod("OnCellDoubleClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(grid, new object[] { new DataGridViewCellEventArgs(0, 0) });
+        }
+
         private static DualBox NewBox(List<DualBoxArgs> changes, bool selectToLeft = false)
         {
             var box = FilteredDataGridViewTests.Show(new DualBox { SelectToLeft = selectToLeft });
@@ -61,6 +67,19 @@ namespace org.torletix.controls.Tests
             Assert.Equal("Mi", changes.Last().SelectedCodes);
             Assert.Equal("", left.Controls.OfType<TextBox>().First().Text);
             Assert.Equal(new[] { "Di", "Do", "Fr" }, left.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value).OrderBy(v => v));
+
+            left.ClearSelection();
+            left.Rows[0].Selected = true;
+            DoubleClick(left);
+            Assert.Equal("Do,Mi,Mo", box.Selection);
+            right.ClearSelection();
+            right.Rows[2].Selected = true;
+            DoubleClick(right);
+            Assert.Equal("Do", changes.Last().DeselectedCodes);
+
+            right.CurrentCell = right.Rows[1].Cells[0];
+            box.MoveUpTarget();
+            Assert.Equal(new[] { "Mi", "Mo" }, right.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value));
 
             box.DeselectAll();
             Assert.Equal("", box.Selection);

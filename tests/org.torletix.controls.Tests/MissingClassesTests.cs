@@ -56,6 +56,30 @@ namespace org.torletix.controls.Tests
         }
 
         [Fact]
+        public void CommandsRunOverTheControlTreeAndTabPagesAreAddedOnce()
+        {
+            var form = NewWindow("Haupt");
+            var visited = new System.Collections.Generic.List<string>();
+            GuiTools.ApplyControlCommand(form.Controls, c =>
+                {
+                    visited.Add(c.GetType().Name);
+                    return !(c is SplitterPanel);
+                });
+            Assert.Equal(new[] { "SplitContainer", "SplitterPanel", "SplitterPanel" }, visited);
+            Assert.Equal("Haupt.splitter", GuiTools.AbsolutePath(form.Controls[0]));
+
+            var tabs = new TabControl();
+            var page = new TabPage("Eins");
+            tabs.TabPages.Add(new TabPage("Null"));
+            GuiTools.InsertTabIfNotExists(tabs, page, 0);
+            GuiTools.InsertTabIfNotExists(tabs, page);
+            Assert.Equal(new[] { "Eins", "Null" }, tabs.TabPages.Cast<TabPage>().Select(p => p.Text));
+            GuiTools.RemoveTabIfExists(tabs, page);
+            GuiTools.RemoveTabIfExists(tabs, page);
+            Assert.Equal(1, tabs.TabPages.Count);
+        }
+
+        [Fact]
         public void SearchWindowShowsFiltersAndHandsTheDoubleClickedRowOn()
         {
             var search = new FrmSearch { DataSource = Prices() };
