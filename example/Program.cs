@@ -19,6 +19,7 @@ namespace Example
         public MainForm()
         {
             Name = "MainForm";
+            StartPosition = FormStartPosition.Manual;
             Text = "org.torletix.controls";
             ClientSize = new Size(1000, 620);
 

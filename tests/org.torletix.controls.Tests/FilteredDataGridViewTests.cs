@@ -162,13 +162,18 @@ namespace org.torletix.controls.Tests
         }
 
         [Fact]
-        public void FindAndDisplayExactAndPartial()
+        public void FindAndDisplayAndTranslatedTexts()
         {
             var grid = Show(new FilteredDataGridView { AllowUserToAddRows = false });
             grid.DataSource = Articles();
             Assert.False(grid.FindAndDisplay("Ban", 1, false));
             Assert.True(grid.FindAndDisplay("Ban", 1, true));
             Assert.Equal(3, grid.CurrentCell.RowIndex);
+
+            grid.TranslationDictionarys = new Dictionary<string, Dictionary<string, string>>
+                { { "Name", new Dictionary<string, string> { { "Birne", "Williams-Birne" } } } };
+            Assert.Equal("Williams-Birne", grid.Rows[1].Cells[1].FormattedValue);
+            Assert.Equal("Apfel", grid.Rows[0].Cells[1].FormattedValue);
         }
 
         [Fact]
