@@ -48,6 +48,10 @@ namespace org.torletix.controls.Tests
             Analysis("Berichte|Fremd", 3, "SELECT 1", domain: "D");
             Analysis("Berichte|Lohn", 3, "SELECT 1", remuneration: "L");
             Analysis("Berichte|Gesperrt", 3, "SELECT 1", readable: false);
+            var lager = AccessControlTests.Insert(_db, "INSERT INTO ico.listDatabases (dbAppId, dbName, dbActive) VALUES (@p0, @p1, @p2)", 1, "Lager", true);
+            Analysis("Berichte|Lagerliste", 4, "SELECT 1");
+            AccessControlTests.Insert(_db, "INSERT INTO ico.mapDatabasesSpecialanalysis (dsDbid, dsAccessKeyId) VALUES (@p0, " +
+                "(SELECT akId FROM ico.listAccessKey WHERE akName = @p1))", lager, "Berichte|Lagerliste");
         }
 
         private static MenuStrip NewMenu()
@@ -162,13 +166,18 @@ namespace org.torletix.controls.Tests
             DynamicMenuHandler.Instance.AddMenus(menu);
             Assert.Equal("Datei,Abfragen,Berichte,Export,Hilfe", Texts(menu.Items));
             Assert.Equal("Kunden", Texts(((ToolStripMenuItem)menu.Items[1]).DropDownItems));
-            Assert.Equal("Bestand,Umsatz", Texts(((ToolStripMenuItem)menu.Items[2]).DropDownItems));
+            Assert.Equal("Bestand,Umsatz,Lagerliste", Texts(((ToolStripMenuItem)menu.Items[2]).DropDownItems));
 
             DynamicMenuHandler.Instance.RemoveDynamicMenus(menu);
             Assert.Equal("Datei,Hilfe", Texts(menu.Items));
 
             DynamicMenuHandler.Instance.AddMenus(menu, "L");
-            Assert.Equal("Bestand,Umsatz,Lohn", Texts(((ToolStripMenuItem)menu.Items[2]).DropDownItems));
+            Assert.Equal("Bestand,Umsatz,Lohn,Lagerliste", Texts(((ToolStripMenuItem)menu.Items[2]).DropDownItems));
+
+            DynamicMenuHandler.Instance.RemoveDynamicMenus(menu);
+            DynamicMenuHandler.Instance.AddMenus(menu, "", "Lager");
+            Assert.Equal("Datei,Berichte,Hilfe", Texts(menu.Items));
+            Assert.Equal("Lagerliste", Texts(((ToolStripMenuItem)menu.Items[1]).DropDownItems));
         }
     }
 }

@@ -30,6 +30,7 @@ namespace org.torletix.controls.Tests
     <statement name=""cond"">SELECT #{cond Active ? ""x"" : ""y""}, #{cond Year > 2000 ? z}, #{cond !Active ? n}</statement>
     <statement name=""part"">SELECT #&lt;argument2&gt;# FROM #&lt;argument1&gt;# t</statement>
     <statement name=""include"">#{include part : fruit : name} UNION #{include part : tree}</statement>
+    <statement name=""included"">#{include part : fruit : name}</statement>
     <statement name=""vars"">#{setvar t = ""dbo.fruit""}#{setvar t = ""dbo.fruit""}SELECT * FROM #{getvar t} JOIN stock s ON s.id = t.id</statement>
     <statement name=""conflict"">#{setvar t = ""a""}#{setvar t = ""b""}SELECT 1</statement>
     <statement name=""props"">SELECT * FROM x WHERE year = #&lt;F.Inner.Year&gt;# AND kind = '#&lt;Kind&gt;#'</statement>
@@ -71,6 +72,7 @@ namespace org.torletix.controls.Tests
         public void IncludesNeedTheirArgumentsAndVariablesMayNotChange()
         {
             var builder = Builder();
+            Assert.Equal("SELECT name FROM fruit t", builder.Build("included").Trim());
             var ex = Assert.Throws<ArgumentException>(() => builder.Build("include"));
             Assert.Contains("missing argument", ex.Message);
             Assert.Throws<ArgumentException>(() => builder.Build("conflict"));
