@@ -22,10 +22,16 @@ DB = sqlite3.connect(':memory:', check_same_thread=False, isolation_level=None)
 DB.execute("ATTACH DATABASE ':memory:' AS dbo")
 DB.execute("ATTACH DATABASE ':memory:' AS sys")
 DB.execute("CREATE TABLE sys.databases (name nvarchar(128), database_id int)")
+# The stand-in describes itself as an Enterprise edition (3), as Entity Framework asks.
 DB.create_function('serverproperty', 1, lambda name: 3 if name == 'EngineEdition' else None)
-DB.create_function('db_id', 1, lambda name: DB.execute(
-    "SELECT database_id FROM sys.databases WHERE name = ?", (name,)).fetchone()[0] if DB.execute(
-    "SELECT 1 FROM sys.databases WHERE name = ?", (name,)).fetchone() else None)
+
+
+def db_id(name):
+    row = DB.execute('SELECT database_id FROM sys.databases WHERE name = ?', (name,)).fetchone()
+    return row[0] if row else None
+
+
+DB.create_function('db_id', 1, db_id)
 LOG = None
 COLLATION = bytes([0x09, 0x04, 0xD0, 0x00, 0x34])
 # Declared column types, by lower-cased column name: (type, identity, table, schema).
