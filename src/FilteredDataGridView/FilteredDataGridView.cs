@@ -39,6 +39,11 @@ namespace org.torletix.controls.FilteredDataGridView
 
         private readonly Dictionary<string, InfoAutoMode> _colInfoModes = new Dictionary<string, InfoAutoMode>();
 
+        /// <summary>
+        /// Width and visibility of each column by name, kept for the next binding of the same table.
+        /// </summary>
+        private readonly Dictionary<string, Tuple<int, bool>> _layout = new Dictionary<string, Tuple<int, bool>>();
+
         public event EventHandler<FilteredDataGridViewEventArgs> CustomMenuClicked;
         public event EventHandler<FilteredDataGridViewEventArgs> CustomMenu2Clicked;
         public event EventHandler<FilteredDataGridViewEventArgs> CustomMenu3Clicked;
@@ -150,7 +155,8 @@ namespace org.torletix.controls.FilteredDataGridView
                 {
                     SetFilterTexts("");
                 }
-                Bind(KeepSort, false);
+                _layout.Clear();
+                Bind(KeepSort);
                 if (Autosizing)
                 {
                     SizeGrid(MaxColSize, MinimizeColumns);
@@ -204,17 +210,26 @@ namespace org.torletix.controls.FilteredDataGridView
         }
 
         /// <summary>
-        /// Binds the rows that pass the filter and sets formats and frozen columns again, which a
-        /// new binding resets.
+        /// Binds the rows that pass the filter, keeping the sort order when asked.
         /// </summary>
-        private void Bind(bool keepSort, bool keepLayout)
+        private void Bind(bool keepSort)
         {
             var sortColumn = keepSort && SortedColumn != null ? SortedColumn.Name : null;
             var direction = SortOrder == SortOrder.Descending ? ListSortDirection.Descending : ListSortDirection.Ascending;
-            var layout = Columns.Cast<DataGridViewColumn>().ToDictionary(c => c.Name, c => new Tuple<int, bool>(c.Width, c.Visible));
-
             RowTemplate.Height = RowHeight;
             base.DataSource = FilteredDataSource;
+            if (sortColumn != null && Columns.Contains(sortColumn))
+            {
+                Sort(Columns[sortColumn], direction);
+            }
+        }
+
+        /// <summary>
+        /// A binding creates the columns anew (Mono's also when the grid is shown), so formats,
+        /// frozen columns, widths and visibility are set again.
+        /// </summary>
+        protected override void OnDataBindingComplete(DataGridViewBindingCompleteEventArgs e)
+        {
             foreach (DataGridViewColumn col in Columns)
             {
                 if (col.ValueType == typeof(decimal))
@@ -229,25 +244,23 @@ namespace org.torletix.controls.FilteredDataGridView
                 {
                     col.DefaultCellStyle.Format = FormatInteger;
                 }
-                if (keepLayout && layout.ContainsKey(col.Name))
+                Tuple<int, bool> layout;
+                if (_layout.TryGetValue(col.Name, out layout))
                 {
-                    col.Width = layout[col.Name].Item1;
-                    col.Visible = layout[col.Name].Item2;
+                    col.Width = layout.Item1;
+                    col.Visible = layout.Item2;
                 }
             }
             if (FrozenCols > 0 && Columns.Count >= FrozenCols)
             {
                 Columns[FrozenCols - 1].Frozen = true;
             }
-            if (sortColumn != null && Columns.Contains(sortColumn))
-            {
-                Sort(Columns[sortColumn], direction);
-            }
             UpdateFilterBoxes();
             if (EnableInfo)
             {
                 ShowInfoPerCol();
             }
+            base.OnDataBindingComplete(e);
         }
 
         private string[] KeyColumnNames()
@@ -354,7 +367,7 @@ namespace org.torletix.controls.FilteredDataGridView
             moved.ItemArray = row.ItemArray;
             _dataSource.Rows.Remove(row);
             _dataSource.Rows.InsertAt(moved, index);
-            Bind(true, true);
+            Bind(true);
             foreach (DataGridViewRow gridRow in Rows)
             {
                 if (columns.Select(c => ((DataRowView)gridRow.DataBoundItem).Row[c] + "").SequenceEqual(keys))
@@ -423,7 +436,7 @@ namespace org.torletix.controls.FilteredDataGridView
         public void ClearFilter()
         {
             SetFilterTexts("");
-            Bind(true, true);
+            Bind(true);
         }
 
         public void FocusFilter()
@@ -442,7 +455,7 @@ namespace org.torletix.controls.FilteredDataGridView
         {
             if (!_suspendFilter)
             {
-                Bind(true, true);
+                Bind(true);
             }
         }
 
@@ -493,12 +506,14 @@ namespace org.torletix.controls.FilteredDataGridView
         protected override void OnColumnWidthChanged(DataGridViewColumnEventArgs e)
         {
             base.OnColumnWidthChanged(e);
+            _layout[e.Column.Name] = new Tuple<int, bool>(e.Column.Width, e.Column.Visible);
             PositionFilterBoxes();
         }
 
         protected override void OnColumnStateChanged(DataGridViewColumnStateChangedEventArgs e)
         {
             base.OnColumnStateChanged(e);
+            _layout[e.Column.Name] = new Tuple<int, bool>(e.Column.Width, e.Column.Visible);
             PositionFilterBoxes();
         }
 
