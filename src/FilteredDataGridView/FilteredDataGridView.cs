@@ -270,6 +270,11 @@ namespace org.torletix.controls.FilteredDataGridView
                 : KeyColumns;
         }
 
+        private List<string> KeyValues(DataRow row)
+        {
+            return KeyColumnNames().Select(c => row[c] + "").ToList();
+        }
+
         /// <summary>
         /// The row of the whole table whose first key column's text equals key, else null.
         /// </summary>
@@ -314,9 +319,8 @@ namespace org.torletix.controls.FilteredDataGridView
 
         public void Remove(DataRow row)
         {
-            var columns = KeyColumnNames();
-            var keys = columns.Select(c => row[c] + "").ToList();
-            RemoveFirst(r => columns.Select(c => r[c] + "").SequenceEqual(keys));
+            var keys = KeyValues(row);
+            RemoveFirst(r => KeyValues(r).SequenceEqual(keys));
         }
 
         /// <summary>
@@ -355,9 +359,8 @@ namespace org.torletix.controls.FilteredDataGridView
                 return;
             }
             var columnIndex = CurrentCell.ColumnIndex;
-            var columns = KeyColumnNames();
-            var keys = columns.Select(c => ((DataRowView)CurrentRow.DataBoundItem).Row[c] + "").ToList();
-            var row = _dataSource.Rows.Cast<DataRow>().First(r => columns.Select(c => r[c] + "").SequenceEqual(keys));
+            var keys = KeyValues(((DataRowView)CurrentRow.DataBoundItem).Row);
+            var row = _dataSource.Rows.Cast<DataRow>().First(r => KeyValues(r).SequenceEqual(keys));
             var index = _dataSource.Rows.IndexOf(row) + offset;
             if (index < 0 || index >= _dataSource.Rows.Count)
             {
@@ -370,7 +373,7 @@ namespace org.torletix.controls.FilteredDataGridView
             Bind(true);
             foreach (DataGridViewRow gridRow in Rows)
             {
-                if (columns.Select(c => ((DataRowView)gridRow.DataBoundItem).Row[c] + "").SequenceEqual(keys))
+                if (KeyValues(((DataRowView)gridRow.DataBoundItem).Row).SequenceEqual(keys))
                 {
                     CurrentCell = gridRow.Cells[columnIndex];
                     break;

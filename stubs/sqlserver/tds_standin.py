@@ -34,7 +34,7 @@ def db_id(name):
 DB.create_function('db_id', 1, db_id)
 LOG = None
 COLLATION = bytes([0x09, 0x04, 0xD0, 0x00, 0x34])
-# Declared column types, by lower-cased column name: (type, identity, table, schema).
+# Declared column types, by lower-cased column name: (type, identity).
 COLUMNS = {}
 
 
@@ -49,7 +49,7 @@ def refresh_columns():
     for _, schema, _ in DB.execute('PRAGMA database_list').fetchall():
         for (table,) in DB.execute('SELECT name FROM "%s".sqlite_master WHERE type = \'table\'' % schema).fetchall():
             for _, name, decl, _, _, pk in DB.execute('PRAGMA "%s".table_info("%s")' % (schema, table)).fetchall():
-                COLUMNS.setdefault(name.lower(), (decl.lower(), decl.upper() == 'INTEGER' and pk == 1, table, schema))
+                COLUMNS.setdefault(name.lower(), (decl.lower(), decl.upper() == 'INTEGER' and pk == 1))
 
 
 # ---------------------------------------------------------------------------------------------
