@@ -148,6 +148,13 @@ namespace org.torletix.controls.CommonControls
             SystemFunctions.SuspendLayout(Handle);
 
             decimal totalwidth = 0;
+            // The widths are set by hand below, so the sizing modes and the minimum width that the
+            // DataSource setter gave the columns are lifted first.
+            foreach (DataGridViewColumn col in this.grdDisplay.Columns)
+            {
+                col.AutoSizeMode = DataGridViewAutoSizeColumnMode.None;
+                col.MinimumWidth = 5;
+            }
             // Above 1000 rows only the visible cells are measured, which keeps resizing fast on
             // large sources.
             this.grdDisplay.AutoResizeColumns(this.grdDisplay.Rows.Count < 1000

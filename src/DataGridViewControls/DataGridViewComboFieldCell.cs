@@ -16,9 +16,9 @@ namespace org.torletix.controls.DataGridViewControls
             var ctrl = DataGridView.EditingControl as DataGridViewComboFieldControl;
             // Setting the text marks the cell dirty through the grid, which Mono hands over only later.
             ctrl.EditingControlDataGridView = DataGridView;
-            // A null value, as on the new-row line or an empty cell, opens the editor with the
-            // empty default text.
-            if (Value == null)
+            // A null value, as on the new-row line or an empty cell, or DBNull, as in an empty cell
+            // of a bound table, opens the editor with the empty default text.
+            if (Value == null || Value == DBNull.Value)
                 ctrl.Text = (string)DefaultNewRowValue; 
             else
                 ctrl.Text = (string)Value; 

@@ -69,7 +69,7 @@ namespace org.torletix.controls.helper
             
             using (var streamWriter = new StreamWriter(_fileName.Replace("{Date}", DateTime.Now.ToString("yyyyMMdd")), true))
             {
-                streamWriter.WriteLine("[" + DateTime.Now.ToString("hh:mm:ss.fff") + "] " + message);
+                streamWriter.WriteLine("[" + DateTime.Now.ToString("HH:mm:ss.fff") + "] " + message);
                 if (!LogStack) return;
 
                 var stack = new StackTrace();

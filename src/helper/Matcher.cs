@@ -260,10 +260,10 @@ namespace org.torletix.controls.helper
         return Compare(_activeOperator, (DateTime)compareObject, _dateVal);
       if(IsNumber(compareObject))
         return Compare(_activeOperator, Convert.ToDouble(compareObject), _numVal);
-      // The row value is compared as text with ordinal-free string CompareTo against the
-      // upper-cased filter.
+      // The row value is upper-cased like the filter and compared as text with string CompareTo,
+      // so the text comparison ignores case.
       if (_stringVal != null)
-        return Compare(_activeOperator, ((compareObject + "") ?? ""), _stringVal);
+        return Compare(_activeOperator, ((compareObject + "") ?? "").ToUpper(), _stringVal);
       return false;
     }
     /// <summary>

@@ -502,7 +502,7 @@ namespace org.torletix.controls.sql
         private void AddTables(ISet<string> tableNames, string statement)
         {
             string[] parts = (" " + statement.Replace("\r", " ").Replace("\n", " ").ToLower()).Split(new string[] { " from ", " join ", " merge " },
-                                                                                                      StringSplitOptions.RemoveEmptyEntries);
+                                                                                                      StringSplitOptions.None);
             if (parts.Length < 2) { return; }
             for (int i = 1; i < parts.Length; i++)
             {

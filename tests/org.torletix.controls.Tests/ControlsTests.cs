@@ -189,6 +189,41 @@ namespace org.torletix.controls.Tests
         }
 
         [Fact]
+        public void EmptyBoundCellOpensTheComboFieldEmpty()
+        {
+            var grid = FilteredDataGridViewTests.Show(new DataGridView { AutoGenerateColumns = false, AllowUserToAddRows = false });
+            grid.Columns.Add(new DataGridViewComboFieldColumn { DataPropertyName = "Wert" });
+            var table = new DataTable();
+            table.Columns.Add("Wert", typeof(string));
+            table.Rows.Add(DBNull.Value);
+            grid.DataSource = table;
+            grid.CurrentCell = grid.Rows[0].Cells[0];
+            Assert.True(grid.BeginEdit(false));
+            var editor = (DataGridViewComboFieldControl)grid.EditingControl;
+            Assert.Equal("", editor.Text);
+            editor.Text = "neu";
+            grid.EndEdit();
+            Assert.Equal("neu", table.Rows[0]["Wert"]);
+        }
+
+        [Fact]
+        public void ComboGridSizeGridCapsLongTextsAndFillsTheGrid()
+        {
+            var combo = FilteredDataGridViewTests.Show(new ComboGrid());
+            var table = new DataTable();
+            table.Columns.Add("Nr", typeof(int));
+            table.Columns.Add("Text", typeof(string));
+            table.Rows.Add(1, new string('x', 80));
+            combo.DataSource = table;
+            var grid = combo.Controls.Find("grdDisplay", true).OfType<DataGridView>().Single();
+            combo.SizeGrid();
+            // The text is capped at 150, then the columns and their grid lines are widened by one
+            // factor (the text's width / 150) to fill the grid.
+            var free = grid.Width - grid.RowHeadersWidth;
+            Assert.InRange(grid.Columns[0].Width + grid.Columns[1].Width * 152.0 / 150, free - 2, free + 2);
+        }
+
+        [Fact]
         public void ComboListSendsTheDoubleClickedItem()
         {
             var combo = FilteredDataGridViewTests.Show(new ComboList { ReadOnly = true });

@@ -92,6 +92,7 @@ namespace org.torletix.controls.Tests
         [InlineData("Menge", ">=12", "B2,B4")]
         [InlineData("Menge", "!>0", "K3")]
         [InlineData("Name", "!B", "A1,K3")]
+        [InlineData("Name", "=birne", "B2")]
         public void EachMatcherKindFiltersRows(string column, string filter, string expected)
         {
             var grid = Show(new FilteredDataGridView { AllowUserToAddRows = false });

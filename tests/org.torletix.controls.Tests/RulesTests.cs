@@ -33,6 +33,7 @@ namespace org.torletix.controls.Tests
     <statement name=""included"">#{include part : fruit : name}</statement>
     <statement name=""vars"">#{setvar t = ""dbo.fruit""}#{setvar t = ""dbo.fruit""}SELECT * FROM #{getvar t} JOIN stock s ON s.id = t.id</statement>
     <statement name=""conflict"">#{setvar t = ""a""}#{setvar t = ""b""}SELECT 1</statement>
+    <statement name=""merge"">MERGE stock.levels AS t USING fruit f ON t.id = f.id WHEN MATCHED THEN DELETE;</statement>
     <statement name=""props"">SELECT * FROM x WHERE year = #&lt;F.Inner.Year&gt;# AND kind = '#&lt;Kind&gt;#'</statement>
   </statements>
   <conditions>
@@ -82,7 +83,7 @@ namespace org.torletix.controls.Tests
         public void TableInfoAndConditions()
         {
             var builder = Builder();
-            Assert.Equal(new[] { "fruit", "stock", "x" }, builder.TableInfo());
+            Assert.Equal(new[] { "fruit", "stock", "stock.levels", "x" }, builder.TableInfo());
             Assert.True(builder.HasConditions);
             builder.PutParamObject("Kind", "A");
             Assert.Equal("year > 2000", builder.GetCondition("plain"));
@@ -189,11 +190,12 @@ namespace org.torletix.controls.Tests
             var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             var logger = FileLogger.CreateNew(Path.Combine(folder, "log{Date}.txt"));
+            var hour = DateTime.Now.ToString("HH");
             logger.Log("erste Zeile");
             logger.LogStack = true;
             logger.Log("zweite Zeile");
             var lines = File.ReadAllLines(Path.Combine(folder, "log" + DateTime.Now.ToString("yyyyMMdd") + ".txt"));
-            Assert.Matches(@"^\[\d\d:\d\d:\d\d\.\d{3}\] erste Zeile$", lines[0]);
+            Assert.Matches(@"^\[" + hour + @":\d\d:\d\d\.\d{3}\] erste Zeile$", lines[0]);
             Assert.EndsWith("] zweite Zeile", lines[1]);
             Assert.Equal("    FileLoggerWritesDailyFilesWithOptionalStack ()", lines[2]);
             FileLogger.Instance.Log("ohne Datei");
