@@ -196,20 +196,35 @@ class Reader:
 
 
 def type_of(name, values):
-    """The SQL type of a result column: its declared type, else one read from its values."""
+    """The SQL type of a result column: its declared type where every value fits it, else one read
+    from all its values."""
     declared = COLUMNS.get(name.lower())
-    if declared:
+    kind = type_info(declared[0]) if declared else b'\x00'
+
+    def fits(value):
+        if kind[0] == 0x26:
+            return isinstance(value, int) and -2 ** (8 * kind[1] - 1) <= value < 2 ** (8 * kind[1] - 1)
+        if kind[0] == 0x68:
+            return isinstance(value, int) and value in (0, 1)
+        if kind[0] in (0x6D, 0x6A):
+            return isinstance(value, (int, float))
+        if kind[0] == 0x6F:
+            try:
+                return isinstance(value, str) and bool(datetime.datetime.fromisoformat(value))
+            except ValueError:
+                return False
+        return isinstance(value, bytes if kind[0] == 0xA5 else str)
+
+    values = [value for value in values if value is not None]
+    if declared and all(fits(value) for value in values):
         return declared[0]
-    for value in values:
-        if isinstance(value, int):
-            return 'int' if -2 ** 31 <= value < 2 ** 31 else 'bigint'
-        if isinstance(value, float):
-            return 'float'
-        if isinstance(value, bytes):
-            return 'varbinary'
-        if value is not None:
-            return 'nvarchar'
-    return 'nvarchar'
+    if values and all(isinstance(value, bytes) for value in values):
+        return 'varbinary'
+    if not values or any(isinstance(value, (str, bytes)) for value in values):
+        return 'nvarchar'
+    if any(isinstance(value, float) for value in values):
+        return 'float'
+    return 'int' if all(-2 ** 31 <= value < 2 ** 31 for value in values) else 'bigint'
 
 
 def type_info(sql_type):
