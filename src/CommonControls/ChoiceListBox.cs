@@ -159,7 +159,8 @@ namespace org.torletix.controls.CommonControls
                 return;
             }
 
-            if (e.KeyCode == keytochoose)
+            // The choose key only takes an item while the list is shown and has one selected.
+            if (e.KeyCode == keytochoose && Visible && lsbSelection.SelectedItem != null)
             {
 
                 string d = _sourcecontrol.Text = lsbSelection.GetItemText(lsbSelection.SelectedItem);
@@ -191,8 +192,8 @@ namespace org.torletix.controls.CommonControls
                 new KeyEventHandler(KeyDownReactiion);
             _sourcecontrol.TextChanged +=
                 new EventHandler(TextChangedReaction);
-            // The interval is copied once here. Changing SelectionBoxInterval after construction
-            // does not reach the timer.
+            // The interval is copied here and again on every restart of the countdown, so a later
+            // change of SelectionBoxInterval reaches the timer.
             tiMakeInvisible.Interval = SelectionBoxInterval;
             getAuswahl = Choicefunc;
         }
@@ -257,6 +258,7 @@ namespace org.torletix.controls.CommonControls
         {
             // Stop followed by Start restarts the countdown from the full interval.
             tiMakeInvisible.Stop();
+            tiMakeInvisible.Interval = SelectionBoxInterval;
             tiMakeInvisible.Start();
         }
 

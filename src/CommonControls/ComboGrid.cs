@@ -101,7 +101,7 @@ namespace org.torletix.controls.CommonControls
 
         public Color BackColor
         {
-            get { return this.grdDisplay.BackColor; }
+            get { return this.panel1.BackColor; }
             set { this.panel1.BackColor = value; }
         }
 
@@ -170,8 +170,8 @@ namespace org.torletix.controls.CommonControls
             // Narrower columns are widened proportionally to fill the space. For example, a
             // 300-pixel width with no row headers and columns of 100 and 50 gives a total of 152
             // and a factor of about 1.97, so the columns become 197 and 99. Rounding can leave the
-            // sum a pixel or two off.
-            if (totalwidth < this.grdDisplay.Width - this.grdDisplay.RowHeadersWidth)
+            // sum a pixel or two off. A source without columns has nothing to widen.
+            if (totalwidth > 0 && totalwidth < this.grdDisplay.Width - this.grdDisplay.RowHeadersWidth)
             {
                 decimal factor = (this.grdDisplay.Width - this.grdDisplay.RowHeadersWidth) / totalwidth;
                 foreach (DataGridViewColumn col in this.grdDisplay.Columns)

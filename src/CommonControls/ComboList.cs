@@ -32,7 +32,15 @@ namespace org.torletix.controls.CommonControls
     public ListBox.ObjectCollection Items
     {
       get { return lstDisplay.Items; }
-      set { lstDisplay.Enabled = true; }
+      set
+      {
+        // Copied first, so assigning the list's own collection keeps its items.
+        var items = new object[value.Count];
+        value.CopyTo( items, 0 );
+        lstDisplay.Items.Clear();
+        lstDisplay.Items.AddRange( items );
+        lstDisplay.Enabled = true;
+      }
     }
 
     public Object DataSource

@@ -135,8 +135,10 @@ namespace org.torletix.controls.CommonControls
     {
       if (_diffIndicators.ContainsKey( colName ))
       {
-        // The partner's reverse entry is removed as well.
-        _diffIndicators.Remove( _diffIndicators[colName].Item1 );
+        // The partner's reverse entry is removed as well, unless it belongs to another pair.
+        Tuple<string, Color, bool> partner;
+        if (_diffIndicators.TryGetValue( _diffIndicators[colName].Item1, out partner ) && partner.Item1 == colName)
+          _diffIndicators.Remove( _diffIndicators[colName].Item1 );
         _diffIndicators.Remove( colName );
       }
     }
@@ -255,7 +257,7 @@ namespace org.torletix.controls.CommonControls
       string rowIdx = (e.RowIndex + 1).ToString();
       SizeF sz = e.Graphics.MeasureString( rowIdx, Font );
       // Right-aligned 3 px inside the header and centred vertically.
-      e.Graphics.DrawString( rowIdx, Font, new SolidBrush( Color.Black ), e.RowBounds.Left + RowHeadersWidth - (sz.Width + 3),
+      e.Graphics.DrawString( rowIdx, Font, Brushes.Black, e.RowBounds.Left + RowHeadersWidth - (sz.Width + 3),
         e.RowBounds.Top + (e.RowBounds.Height - sz.Height) / 2 );
       // Width grows with the digits of the row count: 150 rows give 20 + 7 × 3 = 41 px, applied on
       // later paints.

@@ -29,13 +29,16 @@ namespace org.torletix.controls.gui
             if (form.WindowState == FormWindowState.Minimized)
                 return;
             string sName = form.Name + ".";
+            // A maximized form stores its normal bounds, so it returns to them when it is set back
+            // to normal after the next start.
+            var bounds = form.WindowState == FormWindowState.Maximized ? form.RestoreBounds : form.Bounds;
             // Keys are prefixed with the form's Name, so two forms sharing a Name share one set of
             // stored values.
             mgr.SetProp(sName + "WindowState", (int)form.WindowState);
-            mgr.SetProp(sName + "WindowXPos", (int)form.Location.X);
-            mgr.SetProp(sName + "WindowYPos", (int)form.Location.Y);
-            mgr.SetProp(sName + "WindowWidth", (int)form.Width);
-            mgr.SetProp(sName + "WindowHeight", (int)form.Height);
+            mgr.SetProp(sName + "WindowXPos", (int)bounds.X);
+            mgr.SetProp(sName + "WindowYPos", (int)bounds.Y);
+            mgr.SetProp(sName + "WindowWidth", (int)bounds.Width);
+            mgr.SetProp(sName + "WindowHeight", (int)bounds.Height);
         }
 
         public static void RestoreWindowPos(Form form)

@@ -132,6 +132,9 @@ namespace org.torletix.controls.helper
       // replace multiple spaces with "\s*" (matches zero or more spaces)
       if(!filter.EndsWith("$"))
         builder.Append("*");
+      //brackets, braces, bars, hash signs and backslashes are plain text, e.g. "(0711) 12"
+      foreach (var special in new[] { @"\", "(", ")", "[", "]", "{", "}", "|", "#" })
+        builder.Replace(special, @"\" + special);
       //escape dot!
       builder.Replace(".", @"\.");
       //? shall match at most one character

@@ -82,10 +82,15 @@ namespace org.torletix.controls.sql
         public bool OpenConnectionIfClosed()
         {
             _dbOpen.Set();
-            if (_connection.State != ConnectionState.Open)
+            // Under the lock of CloseConnectionIfUnused, so a close can't run between the check
+            // and the open.
+            lock (_lockThis)
             {
-                try { _connection.Open(); }
-                catch { }
+                if (_connection.State != ConnectionState.Open)
+                {
+                    try { _connection.Open(); }
+                    catch { }
+                }
             }
             return _connection.State == ConnectionState.Open;
         }
@@ -131,6 +136,11 @@ namespace org.torletix.controls.sql
                 {
                     newRow[i] = "";
                 }
+                else if (fillTable.Columns[i].DataType.IsValueType)
+                {
+                    // 0 for numbers, false, DateTime.MinValue or Guid.Empty
+                    newRow[i] = Activator.CreateInstance(fillTable.Columns[i].DataType);
+                }
                 else
                 {
                     newRow[i] = 0;
@@ -156,8 +166,14 @@ namespace org.torletix.controls.sql
             var ds = new DataSet();
             var adapter = new SqlDataAdapter(cmd);
             cmd.Connection.Open();
-            adapter.Fill(ds, table);
-            cmd.Connection.Close();
+            try
+            {
+                adapter.Fill(ds, table);
+            }
+            finally
+            {
+                cmd.Connection.Close();
+            }
             return ds;
         }
 
@@ -170,7 +186,6 @@ namespace org.torletix.controls.sql
                 var adapter = new SqlDataAdapter(cmd);
                 OpenConnectionIfClosed();
                 adapter.Fill(ds, table);
-                CloseConnectionIfUnused();
                 return ds;
             }
             catch (Exception ex)
@@ -178,6 +193,10 @@ namespace org.torletix.controls.sql
                 throw new InvalidOperationException("Problem mit dem Zugriff auf " + _connection.Database + 
                     " auf dem Server " + _connection.DataSource + ":" +
                     ex.FullMessage(), ex); 
+            }
+            finally
+            {
+                CloseConnectionIfUnused();
             }
         }
 
@@ -191,8 +210,14 @@ namespace org.torletix.controls.sql
             cmd.CommandTimeout = 1800;
             var adapter = new SqlDataAdapter(cmd);
             OpenConnectionIfClosed();
-            adapter.Fill(ds, table);
-            CloseConnectionIfUnused();
+            try
+            {
+                adapter.Fill(ds, table);
+            }
+            finally
+            {
+                CloseConnectionIfUnused();
+            }
         }
 
         public SqlCommand Command(string query)
@@ -214,8 +239,14 @@ namespace org.torletix.controls.sql
         {
             SqlCommand cmd = new SqlCommand(query, _connection);
             OpenConnectionIfClosed();
-            cmd.ExecuteNonQuery();
-            CloseConnectionIfUnused();
+            try
+            {
+                cmd.ExecuteNonQuery();
+            }
+            finally
+            {
+                CloseConnectionIfUnused();
+            }
             return -1; 
         }
 
@@ -255,9 +286,15 @@ namespace org.torletix.controls.sql
         public void ExecuteNonQuery(SqlCommand command)
         {
             OpenConnectionIfClosed();
-            command.CommandTimeout = 1800;
-            command.ExecuteNonQuery();
-            CloseConnectionIfUnused();
+            try
+            {
+                command.CommandTimeout = 1800;
+                command.ExecuteNonQuery();
+            }
+            finally
+            {
+                CloseConnectionIfUnused();
+            }
         }
 
         /// <summary>
@@ -284,7 +321,10 @@ namespace org.torletix.controls.sql
                 }
                 adapter.Update(ds.Tables[0]);
             }
-            catch (Exception ex) { Console.WriteLine(ex); }
+            catch (Exception ex)
+            {
+                throw new InvalidOperationException("Problems with Database " + ex.FullMessage(), ex);
+            }
             finally
             {
                 CloseConnectionIfUnused();

@@ -266,7 +266,7 @@ namespace org.torletix.controls.sql
 
         private string GetVars(string query)
         {
-            if (_vars.Count == 0 || !query.Contains("#{getvar ")) { return query; }
+            if (!query.Contains("#{getvar ")) { return query; }
             var ifStart = query.IndexOf("#{getvar ");
             var ifEnd = query.IndexOf("}", ifStart + 9);
             if (ifEnd < ifStart)
@@ -506,7 +506,7 @@ namespace org.torletix.controls.sql
             if (parts.Length < 2) { return; }
             for (int i = 1; i < parts.Length; i++)
             {
-                string[] tblParts = parts[i].Split(new string[] { " ", ",", "\t", ";", ")", "#<ParamListe.DbPrefix>#" }, StringSplitOptions.RemoveEmptyEntries);
+                string[] tblParts = parts[i].Split(new string[] { " ", ",", "\t", ";", ")", "#<paramliste.dbprefix>#" }, StringSplitOptions.RemoveEmptyEntries);
                 if (!tblParts[0].StartsWith("("))
                 {
                     if (tblParts[0] != "tempdb.dbo.sysobjects" && !tblParts[0].StartsWith("#"))

@@ -117,8 +117,12 @@ namespace org.torletix.controls.util
 
                 lock (_user)
                 {
-                    _impersonator = new Impersonator(_user, _domain, _pw);
-                    _blocked = block;
+                    // Checked again under the lock: another thread may have switched meanwhile.
+                    if (_impersonator == null)
+                    {
+                        _impersonator = new Impersonator(_user, _domain, _pw);
+                        _blocked = block;
+                    }
                 }
             }
         }
@@ -137,9 +141,13 @@ namespace org.torletix.controls.util
 
                 lock (_user)
                 {
-                    _impersonator.Dispose();
-                    _impersonator = null;
-                    _blocked = block;
+                    // Checked again under the lock: another thread may have switched meanwhile.
+                    if (_impersonator != null)
+                    {
+                        _impersonator.Dispose();
+                        _impersonator = null;
+                        _blocked = block;
+                    }
                 }
             }
         }

@@ -221,6 +221,11 @@ namespace org.torletix.controls.Tests
             // factor (the text's width / 150) to fill the grid.
             var free = grid.Width - grid.RowHeadersWidth;
             Assert.InRange(grid.Columns[0].Width + grid.Columns[1].Width * 152.0 / 150, free - 2, free + 2);
+
+            // A source without columns leaves nothing to widen (Mono's own header sizing then
+            // rejects the empty grid, so only the division is checked).
+            combo.DataSource = new DataTable();
+            Assert.IsNotType<DivideByZeroException>(Record.Exception(() => combo.SizeGrid()));
         }
 
         [Fact]

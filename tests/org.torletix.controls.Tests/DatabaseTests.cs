@@ -35,6 +35,8 @@ namespace org.torletix.controls.Tests
 
             var empty = db.Data("SELECT arName, arPrice FROM dbo.article WHERE arId < 0", true);
             Assert.Equal(new object[] { "", 0m }, empty.Rows[0].ItemArray);
+            var noHistory = db.Data("SELECT akhDate, akhUser FROM ico.accessKeyHistory WHERE akhId < 0", true);
+            Assert.Equal(new object[] { default(DateTime), "" }, noHistory.Rows[0].ItemArray);
 
             var ds = db.Data("SELECT arName FROM dbo.article", "Names");
             db.AddTableData(ds, "SELECT COUNT(*) AS n FROM dbo.article", "Count");
@@ -47,6 +49,8 @@ namespace org.torletix.controls.Tests
             db.StoreArrayData("select * from dbo.import", new[] { new[] { "A", "eins" }, new[] { "B", "zwei" } });
             Assert.Equal(new[] { "A|eins", "B|zwei" },
                 db.Data("SELECT imCode, imText FROM dbo.import ORDER BY imCode").Rows.Cast<DataRow>().Select(r => r[0] + "|" + r[1]));
+            // arName is NOT NULL: the database refuses the row, and the caller is told.
+            Assert.Throws<InvalidOperationException>(() => db.StoreArrayData("select * from dbo.article", new[] { new[] { null, null, "3" } }));
         }
 
         [Fact]
@@ -62,6 +66,11 @@ namespace org.torletix.controls.Tests
             Assert.Contains("dbo.missing", ex.Message);
             Assert.IsType<SqlException>(ex.InnerException);
             Assert.Throws<InvalidOperationException>(() => db.ExecuteSql("INSERT INTO dbo.missing VALUES (1)"));
+
+            // A failing query gives its own connection back: with a pool of one, the next query still gets one.
+            var single = DBUtil.Instance("single", _fixture.ConnectionString.Replace("Connect Timeout=10", "Connect Timeout=3;Max Pool Size=1"));
+            Assert.Throws<SqlException>(() => single.Data("SELECT * FROM dbo.missing", "Table"));
+            Assert.Equal(1, single.Data("SELECT 1 AS one").Rows[0][0]);
         }
     }
 }

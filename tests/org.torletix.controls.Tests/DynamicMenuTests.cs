@@ -117,6 +117,45 @@ namespace org.torletix.controls.Tests
             }
         }
 
+        [Fact]
+        public void AFailingFetchIsShownAndTheItemIsEnabledAgain()
+        {
+            var menu = NewMenu();
+            DynamicMenuHandler.Instance.AddMenus(menu);
+            var kunden = ((ToolStripMenuItem)menu.Items[1]).DropDownItems[0];
+            EventHandler fetch = (s, e) => ((FetchEventArgs)e).DataTable = _db.Data("SELECT * FROM dbo.missing");
+            DynamicMenuHandler.Instance.FetchData += fetch;
+            var shown = false;
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+                {
+                    var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible);
+                    if (box != null)
+                    {
+                        shown = true;
+                        box.Close();
+                    }
+                };
+            try
+            {
+                timer.Start();
+                kunden.PerformClick();
+                for (var wait = 0; wait < 200 && !(shown && kunden.Enabled); wait++)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(20);
+                }
+                Assert.True(shown);
+                Assert.True(kunden.Enabled);
+                Assert.Empty(Application.OpenForms.OfType<FrmSearch>());
+            }
+            finally
+            {
+                DynamicMenuHandler.Instance.FetchData -= fetch;
+                timer.Dispose();
+            }
+        }
+
         [Theory]
         [InlineData("Ergebnis direkt exportieren (Excel)", ".xml", "<ss:Data ss:Type=\"String\">Kirsche</ss:Data>")]
         [InlineData("Ergebnis direkt exportieren (CSV)", ".csv", "Kirsche")]

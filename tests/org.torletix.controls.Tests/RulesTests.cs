@@ -33,6 +33,7 @@ namespace org.torletix.controls.Tests
     <statement name=""included"">#{include part : fruit : name}</statement>
     <statement name=""vars"">#{setvar t = ""dbo.fruit""}#{setvar t = ""dbo.fruit""}SELECT * FROM #{getvar t} JOIN stock s ON s.id = t.id</statement>
     <statement name=""conflict"">#{setvar t = ""a""}#{setvar t = ""b""}SELECT 1</statement>
+    <statement name=""prefixed"">SELECT * FROM #&lt;ParamListe.DbPrefix&gt;#sales.orders</statement>
     <statement name=""merge"">MERGE stock.levels AS t USING fruit f ON t.id = f.id WHEN MATCHED THEN DELETE;</statement>
     <statement name=""props"">SELECT * FROM x WHERE year = #&lt;F.Inner.Year&gt;# AND kind = '#&lt;Kind&gt;#'</statement>
   </statements>
@@ -83,7 +84,7 @@ namespace org.torletix.controls.Tests
         public void TableInfoAndConditions()
         {
             var builder = Builder();
-            Assert.Equal(new[] { "fruit", "stock", "stock.levels", "x" }, builder.TableInfo());
+            Assert.Equal(new[] { "fruit", "sales.orders", "stock", "stock.levels", "x" }, builder.TableInfo());
             Assert.True(builder.HasConditions);
             builder.PutParamObject("Kind", "A");
             Assert.Equal("year > 2000", builder.GetCondition("plain"));
@@ -101,6 +102,7 @@ namespace org.torletix.controls.Tests
         [InlineData("A%fel", "Afel", false)]
         [InlineData("A+l", "Apfel", true)]
         [InlineData("pfel", "Apfel", false)]
+        [InlineData("(0711) 12", "(0711) 1234", true)]
         [InlineData("@^a.*L$", "Apfel", true)]
         [InlineData("5 - 10", 7, true)]
         [InlineData("5 - 10", 10.5, false)]

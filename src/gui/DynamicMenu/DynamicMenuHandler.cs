@@ -171,72 +171,80 @@ namespace org.torletix.controls.gui.DynamicMenu
         {
             var menuItem = (ToolStripMenuItem)sender;
             menuItem.Enabled = false;
-            var specialAnalysis = (SpecialAnalysis)menuItem.Tag;
-            var statement = specialAnalysis.Script;
-            statement = statement.Replace("{year}", "" + DateTime.Now.Year);
-            statement = statement.Replace("{year-1}", "" + (DateTime.Now.Year - 1));
-            statement = statement.Replace("{year-2}", "" + (DateTime.Now.Year - 2));
-            var keys = ObtainParameterKeys(statement);
-            var isDirectExportExcel = false;
-            var isDirectExportCsv = false;
-            var withDecimals = false;
-            if (keys.Count > 0 || specialAnalysis.IsExportable)
+            try
             {
-                var queryParam = new QueryParameter(keys, specialAnalysis.IsExportable);
-                if (queryParam.ShowDialog() == DialogResult.OK)
+                var specialAnalysis = (SpecialAnalysis)menuItem.Tag;
+                var statement = specialAnalysis.Script;
+                statement = statement.Replace("{year}", "" + DateTime.Now.Year);
+                statement = statement.Replace("{year-1}", "" + (DateTime.Now.Year - 1));
+                statement = statement.Replace("{year-2}", "" + (DateTime.Now.Year - 2));
+                var keys = ObtainParameterKeys(statement);
+                var isDirectExportExcel = false;
+                var isDirectExportCsv = false;
+                var withDecimals = false;
+                if (keys.Count > 0 || specialAnalysis.IsExportable)
                 {
-                    foreach (var parameter in queryParam.ParameterMap)
+                    var queryParam = new QueryParameter(keys, specialAnalysis.IsExportable);
+                    if (queryParam.ShowDialog() == DialogResult.OK)
                     {
-                        var key = parameter.Key;
-                        var values = parameter.Value.Replace("'", "").Split(new[] { "," }, StringSplitOptions.RemoveEmptyEntries);
-                        var value = "''";
-                        if (values.Length > 0)
+                        foreach (var parameter in queryParam.ParameterMap)
                         {
-                            value = values.Aggregate("", (a, c) => a + (a == "" ? "" : ", ") + "'" + c.Trim() + "'");
+                            var key = parameter.Key;
+                            var values = parameter.Value.Replace("'", "").Split(new[] { "," }, StringSplitOptions.RemoveEmptyEntries);
+                            var value = "''";
+                            if (values.Length > 0)
+                            {
+                                value = values.Aggregate("", (a, c) => a + (a == "" ? "" : ", ") + "'" + c.Trim() + "'");
+                            }
+                            statement = statement.Replace("{" + key + "}", value);
                         }
-                        statement = statement.Replace("{" + key + "}", value);
+                        isDirectExportExcel = queryParam.IsDirectExportExcel;
+                        withDecimals = queryParam.WithDecimals;
+                        isDirectExportCsv = queryParam.IsDirectExportCsv;
                     }
-                    isDirectExportExcel = queryParam.IsDirectExportExcel;
-                    withDecimals = queryParam.WithDecimals;
-                    isDirectExportCsv = queryParam.IsDirectExportCsv;
+                    else
+                    {
+                        menuItem.Enabled = true;
+                        return;
+                    }
+                }
+                var eventArgs = new FetchEventArgs(statement);
+                await Task.Run(() =>
+                    {
+                        var eh = FetchData;
+                        if (eh != null)
+                        {
+                            eh(this, eventArgs);
+                        }
+                    });
+                if (isDirectExportExcel)
+                {
+                    var excelExporter = new ExcelExporter { ShowDecimals = withDecimals };
+                    excelExporter.ExportDataTable(eventArgs.DataTable);
+                }
+                else if (isDirectExportCsv)
+                {
+                    var csvExporter = new CsvExporter();
+                    csvExporter.Export(eventArgs.DataTable);
                 }
                 else
                 {
-                    menuItem.Enabled = true;
-                    return;
-                }
-            }
-            var eventArgs = new FetchEventArgs(statement);
-            await Task.Run(() =>
-                {
-                    var eh = FetchData;
-                    if (eh != null)
+                    var search = new FrmSearch();
+                    search.Text = menuItem.Text;
+                    search.DataSource = eventArgs.DataTable;
+                    if (eventArgs.Action != null)
                     {
-                        eh(this, eventArgs);
+                        search.CellDoubleClick += eventArgs.Action;
+                        search.FormClosing += (s, a) => { search.CellDoubleClick -= eventArgs.Action; };
                     }
-                });
-            if (isDirectExportExcel)
-            {
-                var excelExporter = new ExcelExporter { ShowDecimals = withDecimals };
-                excelExporter.ExportDataTable(eventArgs.DataTable);
-            }
-            else if (isDirectExportCsv)
-            {
-                var csvExporter = new CsvExporter();
-                csvExporter.Export(eventArgs.DataTable);
-            }
-            else
-            {
-                var search = new FrmSearch();
-                search.Text = menuItem.Text;
-                search.DataSource = eventArgs.DataTable;
-                if (eventArgs.Action != null)
-                {
-                    search.CellDoubleClick += eventArgs.Action;
-                    search.FormClosing += (s, a) => { search.CellDoubleClick -= eventArgs.Action; };
+                    search.AllowExcelExport = specialAnalysis.IsExportable;
+                    search.Show();
                 }
-                search.AllowExcelExport = specialAnalysis.IsExportable;
-                search.Show();
+            }
+            catch (Exception ex)
+            {
+                // A failing script or fetch is shown, and the item is enabled again below.
+                MessageBox.Show(ex.FullMessage());
             }
             menuItem.Enabled = true;
         }
@@ -250,7 +258,7 @@ namespace org.torletix.controls.gui.DynamicMenu
             int startPos;
             while ((startPos = script.IndexOf(tagStart, pos)) >= 0)
             {
-                var endPos = script.IndexOf(tagEnd, pos);
+                var endPos = script.IndexOf(tagEnd, startPos);
                 if (endPos <= startPos)
                 {
                     throw new ArgumentException("end tag must be after start tag");
