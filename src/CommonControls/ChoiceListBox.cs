@@ -106,7 +106,7 @@ namespace org.torletix.controls.CommonControls
         /// KeyDown runs before the text box applies the key. Backspace is therefore handled by
         /// working out the text as it will be after the deletion.
         /// </summary>
-        private void KeyDownReactiion(object sender, KeyEventArgs e)
+        private void KeyDownReaction(object sender, KeyEventArgs e)
         {
             if (!enabled) {return;}
             //definierte Sonderbehandlung für Rückwärtstaste im Beobachteten Textfeld
@@ -189,7 +189,7 @@ namespace org.torletix.controls.CommonControls
             InitializeComponent();
             _sourcecontrol = observedText;
             _sourcecontrol.KeyDown +=
-                new KeyEventHandler(KeyDownReactiion);
+                new KeyEventHandler(KeyDownReaction);
             _sourcecontrol.TextChanged +=
                 new EventHandler(TextChangedReaction);
             // The interval is copied here and again on every restart of the countdown, so a later

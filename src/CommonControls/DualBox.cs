@@ -111,24 +111,24 @@ namespace org.torletix.controls.CommonControls
         {
             // Buttons are stacked downward in the order of the fallback and action buttons 1 to 4,
             // so the last visible one is the lowest.
-            Control count = btnDeselectAll;
+            Control lowestButton = btnDeselectAll;
             if (btnAction1.Visible)
             {
-                count = btnAction1;
+                lowestButton = btnAction1;
             }
             if (btnAction2.Visible)
             {
-                count = btnAction2;
+                lowestButton = btnAction2;
             }
             if (btnAction3.Visible)
             {
-                count = btnAction3;
+                lowestButton = btnAction3;
             }
             if (btnAction4.Visible)
             {
-                count = btnAction4;
+                lowestButton = btnAction4;
             }
-            int bottomButtonPos = count.Top + count.Height;
+            int bottomButtonPos = lowestButton.Top + lowestButton.Height;
             // Centres the button column vertically. With no action buttons: 84 + 22 = 106, and
             // (530 - 106) / 2 = 212.
             pnlButtons.Top = (Height - bottomButtonPos)/2;

@@ -26,7 +26,7 @@ namespace org.torletix.controls.CommonControls
     /// Column name, then cell text, then the colour and a semicolon-separated list of target column
     /// names used in Cols mode.
     /// </summary>
-    private readonly Dictionary<string, Dictionary<string, Tuple<Color, string>>> _highligtInfos
+    private readonly Dictionary<string, Dictionary<string, Tuple<Color, string>>> _highlightInfos
       = new Dictionary<string, Dictionary<string, Tuple<Color, string>>>();
 
     /// <summary>
@@ -88,11 +88,11 @@ namespace org.torletix.controls.CommonControls
     /// </summary>
     public void SetHighlight( string colName, string value, Color color, string colNames = "" )
     {
-      if (!_highligtInfos.ContainsKey( colName ))
+      if (!_highlightInfos.ContainsKey( colName ))
       {
-        _highligtInfos.Add( colName, new Dictionary<string, Tuple<Color, string>>() );
+        _highlightInfos.Add( colName, new Dictionary<string, Tuple<Color, string>>() );
       }
-      Dictionary<string, Tuple<Color, string>> highlights = _highligtInfos[colName];
+      Dictionary<string, Tuple<Color, string>> highlights = _highlightInfos[colName];
       if (highlights.ContainsKey( value ))
         highlights[value] = new Tuple<Color, string>( color, colNames );
       else
@@ -114,13 +114,13 @@ namespace org.torletix.controls.CommonControls
 
     public void ClearHighLight(string colName)
     {
-      if (_highligtInfos.ContainsKey( colName ))
-        _highligtInfos.Remove( colName );
+      if (_highlightInfos.ContainsKey( colName ))
+        _highlightInfos.Remove( colName );
     }
 
     public void ClearHighLights()
     {
-      _highligtInfos.Clear();
+      _highlightInfos.Clear();
     }
 
     public void AddDiffIndicator( string colName, string otherName, Color color, bool ignoreEmpty = false )
@@ -186,7 +186,7 @@ namespace org.torletix.controls.CommonControls
               e.CellStyle.BackColor = color;
           }
 
-          if (_highligtInfos.Any())
+          if (_highlightInfos.Any())
           {
             // Row mode: the first matching column in column order colours the whole row. Cols
             // mode: every matching column whose list names this cell's column applies, later ones
@@ -197,19 +197,19 @@ namespace org.torletix.controls.CommonControls
               Color bgColor = e.CellStyle.BackColor;
               foreach (DataGridViewColumn col in Columns)
               {
-                if (!_highligtInfos.ContainsKey( col.Name ))
+                if (!_highlightInfos.ContainsKey( col.Name ))
                   continue;
                 string strVal = Rows[e.RowIndex].Cells[col.Name].Value + "";
-                if (_highligtInfos[col.Name].ContainsKey( strVal ))
+                if (_highlightInfos[col.Name].ContainsKey( strVal ))
                 {
                   if (Highlightmode == HighlightMode.Row)
                   {
-                    bgColor = _highligtInfos[col.Name][strVal].Item1;
+                    bgColor = _highlightInfos[col.Name][strVal].Item1;
                     break;
                   }
-                  else if (_highligtInfos[col.Name][strVal].Item2.Split( new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries ).Any( name => colName == name ))
+                  else if (_highlightInfos[col.Name][strVal].Item2.Split( new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries ).Any( name => colName == name ))
                   {
-                    bgColor = _highligtInfos[col.Name][strVal].Item1;
+                    bgColor = _highlightInfos[col.Name][strVal].Item1;
                   }
                 }
               }
@@ -218,8 +218,8 @@ namespace org.torletix.controls.CommonControls
             else
             {
               // Cell mode compares only the cell's own value, as text.
-              if (_highligtInfos.ContainsKey( colName ) && _highligtInfos[colName].ContainsKey( val.ToString() ))
-                e.CellStyle.BackColor = _highligtInfos[colName][val.ToString()].Item1;
+              if (_highlightInfos.ContainsKey( colName ) && _highlightInfos[colName].ContainsKey( val.ToString() ))
+                e.CellStyle.BackColor = _highlightInfos[colName][val.ToString()].Item1;
             }
           }
         }
