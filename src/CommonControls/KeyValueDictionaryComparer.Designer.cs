@@ -50,7 +50,7 @@ namespace org.torletix.controls.CommonControls
             this.cbxInclSameKey.TabIndex = 0;
             this.cbxInclSameKey.Text = "including same Keys";
             this.cbxInclSameKey.UseVisualStyleBackColor = true;
-            this.cbxInclSameKey.CheckedChanged += new System.EventHandler(this.cbxCode_CheckedChanged);
+            this.cbxInclSameKey.CheckedChanged += new System.EventHandler(this.cbxInclSameKey_CheckedChanged);
             // 
             // cbxInclSameValue
             // 
@@ -66,7 +66,7 @@ namespace org.torletix.controls.CommonControls
             this.cbxInclSameValue.TabIndex = 1;
             this.cbxInclSameValue.Text = "including same Values";
             this.cbxInclSameValue.UseVisualStyleBackColor = true;
-            this.cbxInclSameValue.CheckedChanged += new System.EventHandler(this.cbxShortText_CheckedChanged);
+            this.cbxInclSameValue.CheckedChanged += new System.EventHandler(this.cbxInclSameValue_CheckedChanged);
             // 
             // tableLayoutPanel
             // 

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using org.torletix.controls.structures;
 
 #endregion
 
@@ -73,13 +74,13 @@ namespace org.torletix.controls.CommonControls
         {
             // Keys only in A fill the first two columns and keys only in B fill the last two. Rows
             // come in this order: A-only, B-only, then shared. A null value throws on ToString.
-            List<org.torletix.controls.structures.Quadruple<string, string, string, string>> comparionDgvRows = (from kvp in dictionaryA
+            List<Quadruple<string, string, string, string>> comparisonDgvRows = (from kvp in dictionaryA
                                 where dictionaryB.ContainsKey(kvp.Key) == false
-                                select new org.torletix.controls.structures.Quadruple<string, string, string, string>(kvp.Key.ToString(), kvp.Value.ToString(), "", "")
+                                select new Quadruple<string, string, string, string>(kvp.Key, kvp.Value.ToString(), "", "")
                                 ).ToList();
-            comparionDgvRows.AddRange((from kvp in dictionaryB
+            comparisonDgvRows.AddRange((from kvp in dictionaryB
                                     where dictionaryA.ContainsKey(kvp.Key) == false
-                                    select new org.torletix.controls.structures.Quadruple<string,string, string, string>("", "", kvp.Key.ToString(), kvp.Value.ToString())
+                                    select new Quadruple<string, string, string, string>("", "", kvp.Key, kvp.Value.ToString())
                                     ).ToList());
 
             // Shared keys appear only when the key box is checked. With the value box unchecked,
@@ -87,17 +88,17 @@ namespace org.torletix.controls.CommonControls
             // column stays empty, so A{x:1} and B{x:1} give the row (x, 1, x, "").
             if (this.cbxInclSameKey.Checked)
             {
-                comparionDgvRows.AddRange((from kvp in dictionaryA
+                comparisonDgvRows.AddRange((from kvp in dictionaryA
                                         where dictionaryB.ContainsKey(kvp.Key)
                                         where this.cbxInclSameValue.Checked == true || dictionaryB[kvp.Key] != kvp.Value
-                                        select new org.torletix.controls.structures.Quadruple<string, string, string, string>(kvp.Key.ToString(), kvp.Value.ToString(), kvp.Key.ToString(), dictionaryB[kvp.Key] != kvp.Value ? dictionaryB[kvp.Key].ToString() : "")
+                                        select new Quadruple<string, string, string, string>(kvp.Key, kvp.Value.ToString(), kvp.Key, dictionaryB[kvp.Key] != kvp.Value ? dictionaryB[kvp.Key].ToString() : "")
                                         ).ToList()
                                         );
             }
-            this.datagrdDictionaries.SetDataSource(comparionDgvRows, "Text");
+            this.datagrdDictionaries.SetDataSource(comparisonDgvRows, "Text");
         }
 
-        private void cbxCode_CheckedChanged(object sender, EventArgs e)
+        private void cbxInclSameKey_CheckedChanged(object sender, EventArgs e)
         {
             // Clearing the value box fires its own handler when it was checked, so the comparison
             // may run twice.
@@ -106,7 +107,7 @@ namespace org.torletix.controls.CommonControls
             this._CompareDictionaries(this._dictionaryA, this._dictionaryB);
         }
 
-        private void cbxShortText_CheckedChanged(object sender, EventArgs e)
+        private void cbxInclSameValue_CheckedChanged(object sender, EventArgs e)
         {
             this._CompareDictionaries(this._dictionaryA, this._dictionaryB);
         }
