@@ -154,42 +154,42 @@ namespace org.torletix.controls.sql
         private string HandleConditions(string query)
         {
             if (!query.Contains("#{cond ")) { return query; }
-            var ifStart = query.IndexOf("#{cond ");
-            var ifEnd = query.IndexOf("}", ifStart + 7);
-            var questionMark = query.IndexOf("?", ifStart + 7);
-            if (ifEnd < ifStart || questionMark < ifStart || ifEnd < questionMark)
+            var condStart = query.IndexOf("#{cond ");
+            var condEnd = query.IndexOf("}", condStart + 7);
+            var questionMark = query.IndexOf("?", condStart + 7);
+            if (condEnd < condStart || questionMark < condStart || condEnd < questionMark)
                 throw new ArgumentException("Mismatch of #{cond xxx ? xxx}");
 
-            string expression = query.Substring(ifStart + 7, questionMark - ifStart - 7);
-            string ifTail = query.Substring(questionMark + 1, ifEnd - questionMark - 1);
+            string expression = query.Substring(condStart + 7, questionMark - condStart - 7);
+            string condTail = query.Substring(questionMark + 1, condEnd - questionMark - 1);
 
-            var colIndex = ifTail.IndexOf(":");
+            var colonIndex = condTail.IndexOf(":");
             string output;
             if (EvaluateCondition(expression))
             {
-                output = colIndex < 0
-                    ? ifTail.Trim().Replace("\"", "")
-                    : ifTail.Substring(0, colIndex).Trim().Replace("\"", "");
+                output = colonIndex < 0
+                    ? condTail.Trim().Replace("\"", "")
+                    : condTail.Substring(0, colonIndex).Trim().Replace("\"", "");
             }
             else
             {
-                output = colIndex < 0
+                output = colonIndex < 0
                     ? ""
-                    : ifTail.Substring(colIndex + 1).Trim().Replace("\"", "");
+                    : condTail.Substring(colonIndex + 1).Trim().Replace("\"", "");
             }
-            query = query.Substring(0, ifStart) + output + query.Substring(ifEnd + 1);
+            query = query.Substring(0, condStart) + output + query.Substring(condEnd + 1);
             return HandleConditions(query);
         }
 
         private string HandleIncludes(string query)
         {
             if (!query.Contains("#{include ")) { return query; }
-            var ifStart = query.IndexOf("#{include ");
-            var ifEnd = query.IndexOf("}", ifStart + 10);
-            if (ifEnd < ifStart)
+            var includeStart = query.IndexOf("#{include ");
+            var includeEnd = query.IndexOf("}", includeStart + 10);
+            if (includeEnd < includeStart)
                 throw new ArgumentException("Mismatch of #{include xxx}");
 
-            string[] parts = query.Substring(ifStart + 10, ifEnd - ifStart - 10).Trim().Split(new[] { ":" }, StringSplitOptions.None);
+            string[] parts = query.Substring(includeStart + 10, includeEnd - includeStart - 10).Trim().Split(new[] { ":" }, StringSplitOptions.None);
             string statementName = parts[0].Trim();
             if (parts.Length > 4)
                 throw new ArgumentException("Illegeal argument count #{include xxx : arg}");
@@ -198,7 +198,7 @@ namespace org.torletix.controls.sql
             string argument3 = parts.Length == 4 ? parts[3].Trim() : null;
 
             string output = BuildInclude(statementName, argument1, argument2, argument3);
-            query = query.Substring(0, ifStart) + output + query.Substring(ifEnd + 1);
+            query = query.Substring(0, includeStart) + output + query.Substring(includeEnd + 1);
             return HandleIncludes(query);
         }
 
@@ -267,17 +267,17 @@ namespace org.torletix.controls.sql
         private string GetVars(string query)
         {
             if (!query.Contains("#{getvar ")) { return query; }
-            var ifStart = query.IndexOf("#{getvar ");
-            var ifEnd = query.IndexOf("}", ifStart + 9);
-            if (ifEnd < ifStart)
+            var getStart = query.IndexOf("#{getvar ");
+            var getEnd = query.IndexOf("}", getStart + 9);
+            if (getEnd < getStart)
                 throw new ArgumentException("Mismatch of #{getvar xxx}");
 
-            string varname = query.Substring(ifStart + 9, ifEnd - ifStart - 9).Trim();
+            string varname = query.Substring(getStart + 9, getEnd - getStart - 9).Trim();
             if (!_vars.ContainsKey(varname))
             {
                 throw new ArgumentException("Unknown var: " + varname);
             }
-            query = query.Substring(0, ifStart) + _vars[varname] + query.Substring(ifEnd + 1);
+            query = query.Substring(0, getStart) + _vars[varname] + query.Substring(getEnd + 1);
             return GetVars(query);
         }
 
@@ -318,11 +318,11 @@ namespace org.torletix.controls.sql
             elseIfIdx = tail.IndexOf("#{elseif ");
             if (elseIfIdx >= 0)
             {
-                int colonIndex = tail.IndexOf("}", elseIfIdx + 9);
-                if (colonIndex < 0)
+                int elseIfEnd = tail.IndexOf("}", elseIfIdx + 9);
+                if (elseIfEnd < 0)
                     throw new ArgumentException("Incorrect #{elseif xxx}");
-                expression = tail.Substring(elseIfIdx + 9, colonIndex - elseIfIdx - 9);
-                tail = tail.Substring(colonIndex + 1);
+                expression = tail.Substring(elseIfIdx + 9, elseIfEnd - elseIfIdx - 9);
+                tail = tail.Substring(elseIfEnd + 1);
                 return GetOutput(expression, tail);
             }
             int elseIdx = tail.IndexOf("#{else}");
