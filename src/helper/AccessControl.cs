@@ -31,20 +31,20 @@ namespace org.torletix.controls.helper
         }
         public static bool GrantReadAccess(string functionName, bool defaultIfMissing = false)
         {
-            return instance.GrantAccess(Application.ProductName, functionName, false, defaultIfMissing); ;
+            return instance.GrantAccess(Application.ProductName, functionName, false, defaultIfMissing);
         }
         public static bool GrantReadAccess(string application, string functionName, bool defaultIfMissing = false)
         {
-            return instance.GrantAccess(application, functionName, false, defaultIfMissing); ;
+            return instance.GrantAccess(application, functionName, false, defaultIfMissing);
         }
 
         public static bool GrantWriteAccess(string functionName, bool defaultIfMissing = false)
         {
-            return instance.GrantAccess(Application.ProductName, functionName, true, defaultIfMissing); ;
+            return instance.GrantAccess(Application.ProductName, functionName, true, defaultIfMissing);
         }
         public static bool GrantWriteAccess(string application, string functionName, bool defaultIfMissing = false)
         {
-            return instance.GrantAccess(application, functionName, true, defaultIfMissing); ;
+            return instance.GrantAccess(application, functionName, true, defaultIfMissing);
         }
 
         /// <summary>
@@ -59,7 +59,7 @@ namespace org.torletix.controls.helper
             }
 
             var context = CommonData.LocalContext();
-            string WindowUser = Helper.Instance.WindowUser;
+            string windowUser = Helper.Instance.WindowUser;
             try
             {
                 var accessKey = context.AccessKeys.Single(a => a.TorletixApplication.Name == application && a.Name == functionName);
@@ -69,7 +69,7 @@ namespace org.torletix.controls.helper
                 {
                     // A mapping applies only if its role name equals the full account name or is
                     // one of the user's groups.
-                    if (map.Name != WindowUser && !Helper.IsInRole(map.Name)) continue;
+                    if (map.Name != windowUser && !Helper.IsInRole(map.Name)) continue;
                     // A matching "D" mapping denies at once, whatever other mappings grant.
                     if (map.Right == "D") return false;
                     // Read needs any matching mapping. Write needs a matching "W".

@@ -220,9 +220,9 @@ namespace org.torletix.controls.helper
 
         public static int DetermineFreeMemory()
         {
-            var pc = new Microsoft.VisualBasic.Devices.ComputerInfo();
+            var computerInfo = new Microsoft.VisualBasic.Devices.ComputerInfo();
             // Bytes to MiB. The int cast only overflows past 2147483647 MiB.
-            return (int) (pc.AvailablePhysicalMemory/1024/1024);
+            return (int) (computerInfo.AvailablePhysicalMemory/1024/1024);
         }
     }
 }

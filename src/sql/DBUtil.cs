@@ -25,9 +25,8 @@ namespace org.torletix.controls.sql
 
         private DBUtil(string name)
         {
-            var connectionString = _connectionInfo[name];
-            _connectionString = connectionString;
-            _connection = new SqlConnection(connectionString);
+            _connectionString = _connectionInfo[name];
+            _connection = new SqlConnection(_connectionString);
         }
 
         #endregion Constructors

@@ -32,10 +32,10 @@ namespace org.torletix.controls.util
             _domain = domain.ToUpper().Replace(".LOCAL", "");
             _pw = pw;
             var identity = WindowsIdentity.GetCurrent();
-            var sid = identity.User.Translate(typeof(NTAccount));
+            var account = identity.User.Translate(typeof(NTAccount));
             // The "DOMAIN\" prefix is removed only when it appears in the same upper case as
             // _domain, because Replace is case-sensitive.
-            WindowsUser = sid.ToString().Replace(_domain + "\\", "");
+            WindowsUser = account.ToString().Replace(_domain + "\\", "");
             // Group names are upper-cased before stripping, so Roles holds bare upper-case names.
             Roles = identity.Groups.Select(ir => ir.Translate(typeof(NTAccount))).Select(g => g.Value.ToUpper().Replace(_domain + "\\", "")).ToList();
         }
