@@ -3,8 +3,6 @@
 using System;
 using System.Drawing;
 
-using org.torletix.controls.annotation;
-
 #endregion
 
 namespace org.torletix.controls.annotation

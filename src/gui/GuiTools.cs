@@ -35,10 +35,10 @@ namespace org.torletix.controls.gui
             // Keys are prefixed with the form's Name, so two forms sharing a Name share one set of
             // stored values.
             mgr.SetProp(sName + "WindowState", (int)form.WindowState);
-            mgr.SetProp(sName + "WindowXPos", (int)bounds.X);
-            mgr.SetProp(sName + "WindowYPos", (int)bounds.Y);
-            mgr.SetProp(sName + "WindowWidth", (int)bounds.Width);
-            mgr.SetProp(sName + "WindowHeight", (int)bounds.Height);
+            mgr.SetProp(sName + "WindowXPos", bounds.X);
+            mgr.SetProp(sName + "WindowYPos", bounds.Y);
+            mgr.SetProp(sName + "WindowWidth", bounds.Width);
+            mgr.SetProp(sName + "WindowHeight", bounds.Height);
         }
 
         public static void RestoreWindowPos(Form form)

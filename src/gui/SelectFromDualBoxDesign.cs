@@ -1,5 +1,3 @@
-using org.torletix.controls.gui;
-
 namespace org.torletix.controls.gui
 {
     /// <summary>

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using org.torletix.controls.Data;
-using org.torletix.controls.gui.DynamicMenu;
 using org.torletix.controls.helper;
 using org.torletix.controls.util;
 
@@ -263,12 +262,12 @@ namespace org.torletix.controls.gui.DynamicMenu
                 {
                     throw new ArgumentException("end tag must be after start tag");
                 }
-                var var = script.Substring(startPos + 1, endPos - startPos - 1);
-                if (String.IsNullOrWhiteSpace(var))
+                var parameterKey = script.Substring(startPos + 1, endPos - startPos - 1);
+                if (String.IsNullOrWhiteSpace(parameterKey))
                 {
                     throw new ArgumentException("var must not be empty");
                 }
-                result.Add(var);
+                result.Add(parameterKey);
                 pos = endPos + 1;
             }
             return result;
