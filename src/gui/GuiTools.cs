@@ -1,6 +1,5 @@
 using org.torletix.controls.util;
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 

@@ -1,4 +1,3 @@
-using System;
 using System.Data.Entity;
 using System.Linq;
 using System.Windows.Forms;

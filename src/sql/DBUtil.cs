@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Windows.Forms;
 using org.torletix.controls.helper;
-using org.torletix.controls.util;
 
 namespace org.torletix.controls.sql
 {
@@ -268,7 +267,7 @@ namespace org.torletix.controls.sql
             catch (InvalidCastException) { }
             catch (Exception ex)
             {
-                throw new System.InvalidOperationException("Problems with Database " + ex.FullMessage(), ex);
+                throw new InvalidOperationException("Problems with Database " + ex.FullMessage(), ex);
             }
             finally
             {
