@@ -257,9 +257,9 @@ namespace org.torletix.controls.CommonControls
         private void ResetTimer(Timer timer)
         {
             // Stop followed by Start restarts the countdown from the full interval.
-            tiMakeInvisible.Stop();
-            tiMakeInvisible.Interval = SelectionBoxInterval;
-            tiMakeInvisible.Start();
+            timer.Stop();
+            timer.Interval = SelectionBoxInterval;
+            timer.Start();
         }
 
        /// <summary>

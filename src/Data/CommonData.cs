@@ -11,7 +11,7 @@ namespace org.torletix.controls.Data
     [Serializable]
     public class CommonData : DbContext
     {
-        private static CommonData _menuData;
+        private static CommonData _sharedContext;
         private static string _connectionString;
 
         /// <summary>
@@ -29,7 +29,7 @@ namespace org.torletix.controls.Data
         /// </summary>
         public static CommonData Context()
         {
-            return _menuData ?? (_menuData = new CommonData());
+            return _sharedContext ?? (_sharedContext = new CommonData());
         }
 
         public static CommonData LocalContext()
