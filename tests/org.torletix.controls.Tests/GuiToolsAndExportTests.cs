@@ -13,7 +13,7 @@ using Xunit;
 
 namespace org.torletix.controls.Tests
 {
-    public class MissingClassesTests
+    public class GuiToolsAndExportTests
     {
         private static DataTable Prices()
         {
