@@ -94,11 +94,11 @@ namespace org.torletix.controls.CommonControls
                 return;
             }
             // Text below the minimum length neither hides nor refreshes the list.
-            string control_text= _sourcecontrol.Text;    
-            if (control_text.Length >= MinimumCharLength)
+            string controlText= _sourcecontrol.Text;    
+            if (controlText.Length >= MinimumCharLength)
                 {
 
-                    UpdateSelection(control_text);
+                    UpdateSelection(controlText);
             }
         }
 

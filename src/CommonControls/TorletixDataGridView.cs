@@ -166,7 +166,7 @@ namespace org.torletix.controls.CommonControls
           if (type == typeof( Decimal ) || type == typeof( int ))
           {
             double value;
-            double.TryParse( this[e.ColumnIndex, e.RowIndex].Value.ToString(), out value );
+            double.TryParse( val.ToString(), out value );
             e.CellStyle.ForeColor = value < 0
               ? Color.Red
               : SystemColors.WindowText;

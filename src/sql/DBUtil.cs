@@ -261,7 +261,7 @@ namespace org.torletix.controls.sql
                 object o = command.Parameters["@id"].Value;
                 if (o != null && o is int)
                 {
-                    id = (int)command.Parameters["@id"].Value;
+                    id = (int)o;
                 }
             }
             catch (InvalidCastException) { }

@@ -125,9 +125,7 @@ namespace org.torletix.controls.gui.DynamicMenu
                 var result = new Dictionary<string, string>();
                 foreach (var keyValue in _textBoxes)
                 {
-                    var key = keyValue.Key;
-                    var value = keyValue.Value.Text;
-                    result.Add(key, value);
+                    result.Add(keyValue.Key, keyValue.Value.Text);
                 }
                 return result;
             }
